@@ -17,8 +17,10 @@ namespace KNmIcinsBD {
     {
 
         /// <summary>
-        /// On a communication failure or timeout this reconnects, logs in again and retries once. A
-        /// second failure in the retry is not caught here and goes to the COM caller unwrapped.
+        /// On a communication failure this reconnects, logs in again and retries once. A second
+        /// failure in the retry is not caught here and goes to the COM caller unwrapped. On a
+        /// timeout the server may already have applied the delta, so it reconnects and logs in
+        /// again but does not send it again.
         /// </summary>
         public object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)
         {
@@ -44,8 +46,7 @@ namespace KNmIcinsBD {
             catch (System.TimeoutException wExceptionT)
             {
                 InicializaServer();
-                object vData = this.com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                return vData == null ? DBNull.Value : vData;
+                throw new COMException(wExceptionT.GetType().FullName + Message);
             }
             catch (Exception wException)
             {
@@ -290,8 +291,8 @@ namespace KNmIcinsBD {
         {
             g_valueA = valueA;
             g_valueB = valueB;
-            // Each call creates a new wrapper and channel. The previous channel is replaced
-            // without being closed.
+            // Each call creates a new wrapper and channel. The previous channel is aborted first.
+            if (com != null) ((System.ServiceModel.IClientChannel)(com)).Abort();
             ServiceWrapper<IKNmIcinsWCF> obj = new ServiceWrapper<IKNmIcinsWCF>(valueA, valueB);
             com = obj.Channel;
         }
@@ -507,7 +508,8 @@ namespace KNmIcinsBD {
 
         /// <summary>
         /// Like the provider calls, this reconnects, logs in again and retries once on a
-        /// communication failure or timeout.
+        /// communication failure. On a timeout the server may already have run the SQL, so it
+        /// reconnects and logs in again but does not run it again.
         /// </summary>
         public int EjecutarSQL(object pDataIN, out object pDataOUT, out string pStError)
         {
@@ -537,11 +539,7 @@ namespace KNmIcinsBD {
             catch (System.TimeoutException wExceptionT)
             {
                 InicializaServer();
-                object[] vDataIN = (object[])pDataIN;
-                object[] vDataOUT;
-                int vReturn = com.EjecutarSQL(vDataIN, out vDataOUT, out pStError);
-                pDataOUT = vDataOUT;
-                return vReturn;
+                throw new COMException(wExceptionT.GetType().FullName + "  " + Message);
             }
             catch (Exception wException)
             {

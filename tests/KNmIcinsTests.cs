@@ -81,6 +81,9 @@ namespace KNmIcinsBD.Tests
             Assert.Equal(DBNull.Value, client.AS_ApplyUpdates("EMPLEADOS", "delta", 0, out vErrors, ref vOwner));
             Assert.Equal(0, vErrors);
             Assert.Equal("ana|EMPLEADOS|delta|0|o", vOwner);
+            Restart();
+            Assert.Contains(Inactivity, Assert.Throws<COMException>(() => client.AS_ApplyUpdates("EMPLEADOS", "delta", 0, out vErrors, ref vOwner)).Message);
+            Assert.Equal("ana|EMPLEADOS|delta|0|o", vOwner);
         }
 
         [Fact]
@@ -136,6 +139,7 @@ namespace KNmIcinsBD.Tests
             string vError;
             Assert.Equal("ana|EMPLEADOS|-1|0||5|o", client.AS_GetRecords("EMPLEADOS", -1, out vRecs, 0, "", ref vParams, ref vOwner));
             Restart();
+            Assert.Contains(Inactivity, Assert.Throws<COMException>(() => client.EjecutarSQL(new object[] { "SELECT" }, out vOut, out vError)).Message);
             Assert.Equal(1, client.EjecutarSQL(new object[] { "SELECT" }, out vOut, out vError));
             Assert.Equal(new object[] { "ana|SELECT" }, (object[]) vOut);
             Restart();
