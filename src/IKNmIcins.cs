@@ -11,7 +11,7 @@ namespace KNmIcinsBD
     [ComVisible(true)]
     public interface IKNmIcins
     {
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string host, string port);
         int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError);
         int Generic(object pDataIN, out object pDataOUT);
         DateTime BuscarFechaServidor();

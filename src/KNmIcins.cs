@@ -254,10 +254,10 @@ namespace KNmIcinsBD {
         private object g_data_out;
         private string g_Txterror;
         /// <summary>
-        /// The two Set_Appserver arguments, kept so the channel can be rebuilt after a failure.
+        /// The Set_Appserver host and port, kept so the channel can be rebuilt after a failure.
         /// </summary>
-        private string g_valueA;
-        private string g_valueB;
+        private string g_host;
+        private string g_port;
         /// <summary>
         /// User-facing text appended to errors on timeouts and dropped connections.
         /// </summary>
@@ -277,7 +277,7 @@ namespace KNmIcinsBD {
         /// </summary>
         private void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_host, g_port);
             // Only a return of 1 raises an error. A relogin that itself hits a communication
             // failure or timeout returns 0, so the caller goes on to its retry.
             if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
@@ -287,14 +287,13 @@ namespace KNmIcinsBD {
         }
 
 
-        public  void Set_Appserver(string valueA,string valueB)
+        public void Set_Appserver(string host, string port)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_host = host;
+            g_port = port;
             // Each call creates a new wrapper and channel. The previous channel is aborted first.
             if (com != null) ((System.ServiceModel.IClientChannel)(com)).Abort();
-            ServiceWrapper<IKNmIcinsWCF> obj = new ServiceWrapper<IKNmIcinsWCF>(valueA, valueB);
-            com = obj.Channel;
+            com = new ServiceWrapper<IKNmIcinsWCF>(host, port).Channel;
         }
 
         private void OnChannelFaulted(object sender, EventArgs e)

@@ -3,15 +3,15 @@ namespace KactusDiscovery
     using System.ServiceModel;
 
     /// <summary>
-    /// Opens the channel to the application server: valueA is its host and valueB its TCP port.
+    /// Opens the channel to the application server at the given host and TCP port.
     /// </summary>
     public class ServiceWrapper<T>
     {
         public T Channel { get; private set; }
 
-        public ServiceWrapper(string valueA, string valueB)
+        public ServiceWrapper(string host, string port)
         {
-            ChannelFactory<T> factory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None), new EndpointAddress("net.tcp://" + valueA + ":" + valueB + "/IKNmIcinsWCF"));
+            ChannelFactory<T> factory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None), new EndpointAddress("net.tcp://" + host + ":" + port + "/IKNmIcinsWCF"));
             Channel = factory.CreateChannel();
         }
     }
