@@ -46,7 +46,7 @@ namespace KNmIcinsBD {
             catch (System.TimeoutException wExceptionT)
             {
                 InicializaServer();
-                throw new COMException(wExceptionT.GetType().FullName + Message);
+                throw new COMException(wExceptionT.GetType().FullName + InactivityMessage);
             }
             catch (Exception wException)
             {
@@ -123,7 +123,7 @@ namespace KNmIcinsBD {
             {
                 // A timeout is not retried here. The caller gets the exception type name followed
                 // by the inactivity message.
-                throw new COMException(wExceptionT.GetType().FullName + Message);
+                throw new COMException(wExceptionT.GetType().FullName + InactivityMessage);
             }
             catch (Exception wException)
             {
@@ -151,7 +151,7 @@ namespace KNmIcinsBD {
             }
             catch (System.TimeoutException wExceptionT)
             {
-                throw new COMException(wExceptionT.GetType().FullName + Message);
+                throw new COMException(wExceptionT.GetType().FullName + InactivityMessage);
             }
             catch (Exception wException)
             {
@@ -178,7 +178,7 @@ namespace KNmIcinsBD {
             }
             catch (System.TimeoutException wExceptionT)
             {
-                throw new COMException(wExceptionT.GetType().FullName + Message);
+                throw new COMException(wExceptionT.GetType().FullName + InactivityMessage);
             }
             catch (Exception wException)
             {
@@ -205,7 +205,7 @@ namespace KNmIcinsBD {
             }
             catch (System.TimeoutException wExceptionT)
             {
-                throw new COMException(wExceptionT.GetType().FullName + Message);
+                throw new COMException(wExceptionT.GetType().FullName + InactivityMessage);
             }
             catch (Exception wException)
             {
@@ -233,7 +233,7 @@ namespace KNmIcinsBD {
             }
             catch (System.TimeoutException wExceptionT)
             {
-                throw new COMException(wExceptionT.GetType().FullName + Message);
+                throw new COMException(wExceptionT.GetType().FullName + InactivityMessage);
             }
             catch (Exception wException)
             {
@@ -261,7 +261,7 @@ namespace KNmIcinsBD {
         /// <summary>
         /// User-facing text appended to errors on timeouts and dropped connections.
         /// </summary>
-        private string Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
+        private string InactivityMessage = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
 
 
 
@@ -364,11 +364,11 @@ namespace KNmIcinsBD {
             {
                 // Generic and the calls after it do not reconnect. A dropped session is reported
                 // with the inactivity message instead.
-                throw new COMException(wExceptionC.GetType().FullName + Message);
+                throw new COMException(wExceptionC.GetType().FullName + InactivityMessage);
             }
             catch (System.TimeoutException wExceptionT)
             {
-                throw new COMException(wExceptionT.GetType().FullName + Message);
+                throw new COMException(wExceptionT.GetType().FullName + InactivityMessage);
             }
             catch (Exception wException)
             {
@@ -388,11 +388,11 @@ namespace KNmIcinsBD {
             }
             catch (System.ServiceModel.CommunicationException wExceptionC)
             {
-                throw new COMException(wExceptionC.GetType().FullName + "  " + Message);
+                throw new COMException(wExceptionC.GetType().FullName + "  " + InactivityMessage);
             }
             catch (System.TimeoutException wExceptionT)
             {
-                throw new COMException(wExceptionT.GetType().FullName + "  " + Message);
+                throw new COMException(wExceptionT.GetType().FullName + "  " + InactivityMessage);
             }
             catch (Exception wException)
             {
@@ -412,11 +412,11 @@ namespace KNmIcinsBD {
             }
             catch (System.ServiceModel.CommunicationException wExceptionC)
             {
-                throw new COMException(wExceptionC.GetType().FullName + "  " + Message);
+                throw new COMException(wExceptionC.GetType().FullName + "  " + InactivityMessage);
             }
             catch (System.TimeoutException wExceptionT)
             {
-                throw new COMException(wExceptionT.GetType().FullName + "  " + Message);
+                throw new COMException(wExceptionT.GetType().FullName + "  " + InactivityMessage);
             }
             catch (Exception wException)
             {
@@ -443,11 +443,11 @@ namespace KNmIcinsBD {
             }
             catch (System.ServiceModel.CommunicationException wExceptionC)
             {
-                throw new COMException(wExceptionC.GetType().FullName + "  " + Message);
+                throw new COMException(wExceptionC.GetType().FullName + "  " + InactivityMessage);
             }
             catch (System.TimeoutException wExceptionT)
             {
-                throw new COMException(wExceptionT.GetType().FullName + "  " + Message);
+                throw new COMException(wExceptionT.GetType().FullName + "  " + InactivityMessage);
             }
             catch (Exception wException)
             {
@@ -468,11 +468,11 @@ namespace KNmIcinsBD {
             }
             catch (System.ServiceModel.CommunicationException wExceptionC)
             {
-                throw new COMException(wExceptionC.GetType().FullName + "  " + Message);
+                throw new COMException(wExceptionC.GetType().FullName + "  " + InactivityMessage);
             }
             catch (System.TimeoutException wExceptionT)
             {
-                throw new COMException(wExceptionT.GetType().FullName + "  " + Message);
+                throw new COMException(wExceptionT.GetType().FullName + "  " + InactivityMessage);
             }
             catch (Exception wException)
             {
@@ -493,11 +493,11 @@ namespace KNmIcinsBD {
             }
             catch (System.ServiceModel.CommunicationException wExceptionC)
             {
-                throw new COMException(wExceptionC.GetType().FullName + "  " + Message);
+                throw new COMException(wExceptionC.GetType().FullName + "  " + InactivityMessage);
             }
             catch (System.TimeoutException wExceptionT)
             {
-                throw new COMException(wExceptionT.GetType().FullName + "  " + Message);
+                throw new COMException(wExceptionT.GetType().FullName + "  " + InactivityMessage);
             }
             catch (Exception wException)
             {
@@ -538,7 +538,7 @@ namespace KNmIcinsBD {
             catch (System.TimeoutException wExceptionT)
             {
                 InicializaServer();
-                throw new COMException(wExceptionT.GetType().FullName + "  " + Message);
+                throw new COMException(wExceptionT.GetType().FullName + "  " + InactivityMessage);
             }
             catch (Exception wException)
             {
