@@ -36,7 +36,7 @@ namespace KNmIcinsBD {
                 // The service's fault text is passed through unchanged, with no type prefix.
                 throw new COMException(wException.Message);
             }
-            catch (System.ServiceModel.CommunicationException wExceptionC)
+            catch (System.ServiceModel.CommunicationException)
             {
                 // Reconnects and logs in again with the last login data before the single retry.
                 InicializaServer();
@@ -78,14 +78,14 @@ namespace KNmIcinsBD {
             {
                 throw new COMException(wException.Message);
             }
-            catch (System.ServiceModel.CommunicationException wExceptionC)
+            catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();
                 object vData = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref Data, ref OwnerData);
                 Params = "";
                 return vData;
             }
-            catch (System.TimeoutException wExceptionT)
+            catch (System.TimeoutException)
             {
                 InicializaServer();
                 object vData = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref Data, ref OwnerData);
@@ -114,7 +114,7 @@ namespace KNmIcinsBD {
             {
                 throw new COMException(wException.Message);
             }
-            catch (System.ServiceModel.CommunicationException wExceptionC)
+            catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();
                 return com.AS_DataRequest(ProviderName, vData);
@@ -144,7 +144,7 @@ namespace KNmIcinsBD {
             {
                 throw new COMException(wException.Message);
             }
-            catch (System.ServiceModel.CommunicationException wExceptionC)
+            catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();
                 return com.AS_GetProviderNames();
@@ -171,7 +171,7 @@ namespace KNmIcinsBD {
             {
                 throw new COMException(wException.Message);
             }
-            catch (System.ServiceModel.CommunicationException wExceptionC)
+            catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();
                 return com.AS_GetParams(ProviderName, ref OwnerData);
@@ -198,7 +198,7 @@ namespace KNmIcinsBD {
             {
                 throw new COMException(wException.Message);
             }
-            catch (System.ServiceModel.CommunicationException wExceptionC)
+            catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();
                 return com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
@@ -524,7 +524,7 @@ namespace KNmIcinsBD {
             {
                 throw new COMException(wException.Message);
             }
-            catch (System.ServiceModel.CommunicationException wExceptionC)
+            catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();
                 // The cast is repeated because the copy made inside the try block is out of scope
