@@ -66,7 +66,7 @@ namespace KNmIcinsBD {
             // DBNull is replaced first, so the next line wraps it as a one-element array {""}.
             if (Params is DBNull) Params = "";
             // Anything that is not already an object[] is wrapped, so a scalar 5 is sent as {5}.
-            object[] Data = Params is object[] && !(Params is DBNull) ? (object[]) Params : new object[1] {Params};
+            object[] Data = Params is object[] ? (object[]) Params : new object[1] {Params};
             try
             {
                 object vData = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref Data, ref OwnerData);
